@@ -75,9 +75,12 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer.Tests
             return Panel;
         }
 
-        public void Restart()
+        /// <summary>Closes the panel as the host does and starts it again, after what happens meanwhile.</summary>
+        public void Restart(Action meanwhile = null)
         {
             Stop();
+            if (meanwhile != null)
+                meanwhile();
             Start();
         }
 
