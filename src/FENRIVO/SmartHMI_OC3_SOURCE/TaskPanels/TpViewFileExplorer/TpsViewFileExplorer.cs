@@ -420,6 +420,7 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                         if (_copiedFileInfoList[itemCount] != null)
                         {
                             _copiedDclFileInfo = _copiedFileInfoList[itemCount];
+                            ExistingFolderPath = string.Empty;
 
                             // if source is a directory we need to check if parent directory
                             // is the same as the target directory. So we cannot move/copy directories
@@ -890,7 +891,8 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                             string target = _dclFileSystem.CurrentDirectory + _copiedDclFileInfo.Name;
                             _OverWriteDir(source, target);
                         }//else if
-                        _TraverseDirectory(_dclFileSystem.CurrentDirectory);
+                        if (_pasteAction != PasteAction.Move)
+                            _TraverseDirectory(_dclFileSystem.CurrentDirectory);
                         _updateMenuCmdBarItems(false);
                     }//else
                 }//if

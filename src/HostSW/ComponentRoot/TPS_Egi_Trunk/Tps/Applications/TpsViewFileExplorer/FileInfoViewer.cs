@@ -699,8 +699,8 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
             try
             {
                 DclFileInfoEx folder = FolderInfo;
-                _dclFileSys.CurrentDirectory = folder.FullName;
                 string d = _dclFileSys.CurrentDirectory;
+                _dclFileSys.CurrentDirectory = folder.FullName;
                 DclFileInfoExCollection fileInfo = null;
                 _dclFileSys.GetFiles(String.Empty, out fileInfo);
                 foreach (DclFileInfoEx it in fileInfo)
