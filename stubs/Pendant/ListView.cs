@@ -87,24 +87,31 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         /// <summary>Raised on each tap of an item.</summary>
         public new event EventHandler ItemActivate;
 
-        /// <summary>A tap: the item alone is selected, or with extend (Ctrl held) it is added to or taken from the selection.</summary>
+        /// <summary>A tap as the list takes a click: the item alone is selected, or with extend (Ctrl held) it is
+        /// added to or taken from the selection; then it is activated.</summary>
         internal void Tap(int index, bool extend)
         {
-            ListViewItem item = _items[index];
             if (extend)
-                item.Selected = !item.Selected;
+                _items[index].Selected = !_items[index].Selected;
             else
                 SelectedIndex = index;
+            _Activate(_items[index]);
+        }//Tap
+
+        /// <summary>The list has selected on the click as a tap does; the item clicked is activated.</summary>
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            ListViewItem item = GetItemAt(e.X, e.Y) as ListViewItem;
+            if (item != null)
+                _Activate(item);
+        }//OnMouseClick
+
+        private void _Activate(ListViewItem item)
+        {
             _selectedItem = item;
             if (ItemActivate != null)
                 ItemActivate(this, EventArgs.Empty);
-        }//Tap
-
-        protected override void OnMouseDown(MouseEventArgs e)
-        {
-            System.Windows.Forms.ListViewItem item = GetItemAt(e.X, e.Y);
-            if (item != null)
-                Tap(item.Index, (ModifierKeys & Keys.Control) != 0);
-        }//OnMouseDown
+        }//_Activate
     }//ListView
 }
