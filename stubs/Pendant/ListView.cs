@@ -87,18 +87,7 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         /// <summary>Raised on each tap of an item.</summary>
         public new event EventHandler ItemActivate;
 
-        /// <summary>A tap as the list takes a click: the item alone is selected, or with extend (Ctrl held) it is
-        /// added to or taken from the selection; then it is activated.</summary>
-        internal void Tap(int index, bool extend)
-        {
-            if (extend)
-                _items[index].Selected = !_items[index].Selected;
-            else
-                SelectedIndex = index;
-            _Activate(_items[index]);
-        }//Tap
-
-        /// <summary>The list has selected on the click as a tap does; the item clicked is activated.</summary>
+        /// <summary>A tap: the list has selected on the click (Ctrl+click adds to the selection); the item is activated.</summary>
         protected override void OnMouseClick(MouseEventArgs e)
         {
             base.OnMouseClick(e);

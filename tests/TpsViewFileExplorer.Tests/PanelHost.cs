@@ -141,9 +141,16 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer.Tests
         #endregion
 
         #region What the user does
+        /// <summary>A tap on an item: the list selects it alone, or with Ctrl adds it to or takes it from the selection, then gets the click.</summary>
         public void Tap(string name, bool extend = false)
         {
-            List.Tap(Array.IndexOf(Names, name), extend);
+            ListViewItem item = List.Items[Array.IndexOf(Names, name)];
+            if (extend)
+                item.Selected = !item.Selected;
+            else
+                foreach (ListViewItem other in List.Items)
+                    other.Selected = (other == item);
+            Invoke(List, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, item.Bounds.X + 5, item.Bounds.Y + 5, 0));
         }
 
         public void Open(string name)
@@ -192,7 +199,12 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer.Tests
         /// <summary>A click on a picture button of the panel's top bar.</summary>
         public static void Click(Control button)
         {
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
+            Invoke(button, "OnClick", EventArgs.Empty);
+        }
+
+        private static void Invoke(Control control, string handler, EventArgs e)
+        {
+            control.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
         }
         #endregion
     }
