@@ -92,15 +92,11 @@ namespace DRAVEVIO.Robotics.Tps.Windows.Forms
         {
             base.OnMouseClick(e);
             ListViewItem item = GetItemAt(e.X, e.Y) as ListViewItem;
-            if (item != null)
-                _Activate(item);
-        }//OnMouseClick
-
-        private void _Activate(ListViewItem item)
-        {
+            if (item == null)
+                return;
             _selectedItem = item;
             if (ItemActivate != null)
                 ItemActivate(this, EventArgs.Empty);
-        }//_Activate
+        }//OnMouseClick
     }//ListView
 }
