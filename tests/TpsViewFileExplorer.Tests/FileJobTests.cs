@@ -149,6 +149,15 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer.Tests
 
             Assert.Equal(new[] { "F", "a.mod" }, _host.Names);
             Assert.True(_host.Exists("/hd0a/HOME/Dst/F/x.mod"));
+
+            // Both are there now: each prompt's answer is for its own item.
+            _host.File("/hd0a/HOME/a.mod", "new");
+            _host.File("/hd0a/HOME/F/x.mod", "new");
+            _host.Press("Paste");
+            Assert.Equal("Overwrite file|The file a.mod already exists here. Overwrite it?", _host.Answer("No"));
+            Assert.Equal("Overwrite folder|The folder F already exists here. Overwrite it?", _host.Answer("Yes"));
+            Assert.Equal("x", _host.Read("/hd0a/HOME/Dst/a.mod"));
+            Assert.Equal("new", _host.Read("/hd0a/HOME/Dst/F/x.mod"));
         }
 
         [Fact]
@@ -187,6 +196,22 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer.Tests
             Assert.Equal("new", _host.Read("/hd0a/HOME/Dst/b.mod"));
             Assert.False(_host.Exists("/hd0a/HOME/b.mod"));
             Assert.Equal(new[] { "b.mod" }, _host.Selected);
+
+            _host.File("/hd0a/HOME/c.mod", "new");
+            _host.File("/hd0a/HOME/d.mod", "new");
+            _host.File("/hd0a/HOME/Dst/c.mod", "old");
+            _host.File("/hd0a/HOME/Dst/d.mod", "old");
+            _host.Home.PerformClick();
+            _host.Tap("c.mod");
+            _host.Tap("d.mod", true);
+            _host.Press("Move");
+            _host.Open("Dst");
+            _host.Press("Paste");
+            Assert.Equal("Overwrite file|The file d.mod already exists here. Overwrite it?", _host.Answer("No"));
+            _host.Answer("Yes");
+            Assert.Equal("new", _host.Read("/hd0a/HOME/Dst/c.mod"));
+            Assert.Equal("old", _host.Read("/hd0a/HOME/Dst/d.mod"));
+            Assert.True(_host.Exists("/hd0a/HOME/d.mod"));
         }
 
         [Fact]

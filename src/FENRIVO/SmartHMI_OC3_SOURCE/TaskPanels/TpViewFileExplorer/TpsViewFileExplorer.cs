@@ -475,7 +475,7 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                                     }
 
                                     GTPUMessageBox.Show(this,
-                                        new MessageBoxEventHandler(_OnOverwriteExistingCopyAnswer),
+                                        _overwriteAnswerHandler(),
                                         message,
                                         caption,
                                         MessageBoxIcon.Question,
@@ -787,7 +787,7 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                                     if (_selItemType == FileType.File)
                                     {
                                         if ((ap.SelectedText).Split(".".ToCharArray()).Length > 1)
-                                            ext = "." + ap.SelectedText.Split(".".ToCharArray())[1];
+                                            ext = ap.SelectedText.Substring(ap.SelectedText.LastIndexOf('.'));
                                         else
                                             ext = string.Empty;
                                         if (!ext.Equals(_fileExt))
@@ -853,6 +853,19 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
         #endregion
 
         #region FileDialog Option Menus
+        //The prompts do not block: each answer is for the item and folder its prompt was shown for
+        private MessageBoxEventHandler _overwriteAnswerHandler()
+        {
+            DclFileInfoEx copiedDclFileInfo = _copiedDclFileInfo;
+            string existingFolderPath = ExistingFolderPath;
+            return delegate(object sender, MessageBoxEventArgs me)
+            {
+                _copiedDclFileInfo = copiedDclFileInfo;
+                ExistingFolderPath = existingFolderPath;
+                _OnOverwriteExistingCopyAnswer(sender, me);
+            };
+        }//_overwriteAnswerHandler
+
         private void _OnOverwriteExistingCopyAnswer(object sender, MessageBoxEventArgs me)
         {
             try
@@ -955,7 +968,7 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                             foreach (DclFileInfo strDest in strDestFiles)
                             {
                                 //Overwrite done on directories.
-                                if (strSource.Type == FileType.Directory)
+                                if (strDest.Type == FileType.Directory)
                                 {
                                     if (strSource.Name.Equals(strDest.Name))
                                     {
@@ -1204,7 +1217,7 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                     if (_dclFileSystem.CurrentDirectory != _copiedDclFileInfo.Path)
                     {
                         GTPUMessageBox.Show(this,
-                            new MessageBoxEventHandler(_OnOverwriteExistingCopyAnswer),
+                            _overwriteAnswerHandler(),
                             String.Format(_tpsRM.GetString("VIEWEXP_TXT_OVERWRDIRMSG_NEW"), _copiedDclFileInfo.Name),
                             _tpsRM.GetString("VIEWEXP_TXT_OVERWRDIRCAP"),
 							MessageBoxIcon.Question,
@@ -1223,7 +1236,7 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                 if (_dclFileSystem.DirectoryExists(ExistingFolderPath))
                 {
                     GTPUMessageBox.Show(this,
-                        new MessageBoxEventHandler(_OnOverwriteExistingCopyAnswer),
+                        _overwriteAnswerHandler(),
                         String.Format(_tpsRM.GetString("VIEWEXP_TXT_OVERWRDIRMSG_NEW"), newFolder),
                         _tpsRM.GetString("VIEWEXP_TXT_OVERWRDIRCAP"),
                         MessageBoxIcon.Question,
@@ -1260,7 +1273,7 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                     if (_copiedDclFileInfo.Path != _dclFileSystem.CurrentDirectory)
                     {
                     GTPUMessageBox.Show(this,
-                        new MessageBoxEventHandler(_OnOverwriteExistingCopyAnswer),
+                        _overwriteAnswerHandler(),
                         String.Format(_tpsRM.GetString("VIEWEXP_TXT_OVERWRFILEMSG"), _copiedDclFileInfo.Name),
                         _tpsRM.GetString("VIEWEXP_TXT_OVERWRFILECAP"),
 						MessageBoxIcon.Question,
@@ -1531,7 +1544,7 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                             iconIndex = 11;
                             break;
                         default:
-                            iconIndex = 15;
+                            iconIndex = 8;
                             break;
                     }//switch
                 }//if
@@ -1541,17 +1554,17 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                     {
                         case StorageDeviceType.Removable:
 						case StorageDeviceType.USB:
-							iconIndex = 13;
+							iconIndex = 12;
                             break;
                         case StorageDeviceType.RAMDisk:
                         case StorageDeviceType.HardDrive:
-                            iconIndex = 14;
+                            iconIndex = 13;
                             break;
                         case StorageDeviceType.Network:
-                            iconIndex = 15;
+                            iconIndex = 14;
                             break;
                         default:
-                            iconIndex = 15;
+                            iconIndex = 12;
                             break;
                     }//switch
                 }//else
@@ -1862,11 +1875,12 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                 }//if
 
                 System.Text.StringBuilder sb = new System.Text.StringBuilder(text.Substring(0, splitPosition));
-                int setPos = sb.Length + 1;
+                int setPos = sb.Length;
                 sb.Append(splitText);
                 sb.Append(text.Substring(setPos, (text.Length - setPos)));
                 setPos += splitText.Length;
-                tempSizeF = graphics.MeasureString(text, font);
+                fitText = sb.ToString();
+                tempSizeF = graphics.MeasureString(fitText, font);
 
                 while ((int)tempSizeF.Width > maxWidth - 2)
                 {
