@@ -691,16 +691,15 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
         /// Determine how large the folder is by traversing all of the
         /// subdirectories in the folder
         /// </summary>
-        /// <param name="FolderInfo"></param>
+        /// <param name="folderInfo"></param>
         /// <returns></returns>
-        private long CalculateFolderSize(DclFileInfoEx FolderInfo)
+        private long CalculateFolderSize(DclFileInfoEx folderInfo)
         {
             long folderSize = 0;
             try
             {
-                DclFileInfoEx folder = FolderInfo;
                 string d = _dclFileSys.CurrentDirectory;
-                _dclFileSys.CurrentDirectory = folder.FullName;
+                _dclFileSys.CurrentDirectory = folderInfo.FullName;
                 DclFileInfoExCollection fileInfo = null;
                 _dclFileSys.GetFiles(String.Empty, out fileInfo);
                 foreach (DclFileInfoEx it in fileInfo)
@@ -748,13 +747,13 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                         nameOfDay = _daysName[1];
                         break;
                     case DayOfWeek.Tuesday:      // 2
-                        nameOfDay = _daysName[2]; ;
+                        nameOfDay = _daysName[2];
                         break;
                     case DayOfWeek.Wednesday:    // 3
-                        nameOfDay = _daysName[3]; ;
+                        nameOfDay = _daysName[3];
                         break;
                     case DayOfWeek.Thursday:    // 4
-                        nameOfDay = _daysName[4]; ;
+                        nameOfDay = _daysName[4];
                         break;
                     case DayOfWeek.Friday:   // 5
                         nameOfDay = _daysName[5];
@@ -804,12 +803,7 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                         break;
                 }
 
-                string dateTimeBuilder;
-                dateTimeBuilder = nameOfDay + ", " + nameOfMonth + " " + dateAndTime.Day.ToString() + ", " + dateAndTime.Year.ToString() + ", " + dateAndTime.TimeOfDay.ToString();
-
-                string dateTimeconverted = dateTimeBuilder;
-
-                return dateTimeconverted;
+                return nameOfDay + ", " + nameOfMonth + " " + dateAndTime.Day.ToString() + ", " + dateAndTime.Year.ToString() + ", " + dateAndTime.TimeOfDay.ToString();
             }
             catch (Exception e)
             {

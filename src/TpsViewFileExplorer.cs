@@ -974,9 +974,7 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                                     {
                                         Direxists = true;
                                         //A call to Overwrite directory.
-                                        string sourceDir = strSource.FullName;
-                                        string targetDir = strDest.FullName;
-                                        _OverWriteDir(sourceDir, targetDir);
+                                        _OverWriteDir(strSource.FullName, strDest.FullName);
                                         break;
                                     }//if
                                 }//if
@@ -1232,7 +1230,7 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                     newFolder = _copiedDclFileInfo.Name;
                 }
 
-                ExistingFolderPath = Convert.ToString(desPath.Append(newFolder));
+                ExistingFolderPath = desPath.Append(newFolder).ToString();
                 if (_dclFileSystem.DirectoryExists(ExistingFolderPath))
                 {
                     GTPUMessageBox.Show(this,
@@ -1650,8 +1648,6 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
 
         private int _TraverseDirectory(string source)
         {
-            int res = -1;
-
             try
             {
                 string ext;
@@ -1762,7 +1758,7 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                 ExceptionHelp.GenerateException(this, "_TraverseDirectory", ee);
             }//catch
 
-            return res;
+            return -1;
         }//_TraverseDirectory
 
         private bool _getErrorMessage(ReturnCodeRobAPI error, out string message, out string caption)
@@ -2219,7 +2215,7 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
         {
             if (e.DialogResult == DialogResult.Yes)
             {
-                _renameFile(((object)e.State).ToString());
+                _renameFile(e.State.ToString());
             }
             else
             {
