@@ -926,31 +926,31 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
 
         private void _OverWriteDir(string Source, string Dest)
         {
-            DclFileInfo[] strSourceFiles = null;
-            DclFileInfo[] strDestFiles = null;
+            DclFileInfo[] sourceFiles = null;
+            DclFileInfo[] destFiles = null;
             try
             {
                 //Source directory.
-                _dclFileSystem.GetFiles(string.Empty, Source, out strSourceFiles);
+                _dclFileSystem.GetFiles(string.Empty, Source, out sourceFiles);
                 
                 //Destination directory
-                _dclFileSystem.GetFiles(string.Empty, Dest, out strDestFiles);
-                foreach (DclFileInfo strSource in strSourceFiles)
+                _dclFileSystem.GetFiles(string.Empty, Dest, out destFiles);
+                foreach (DclFileInfo sourceInfo in sourceFiles)
                 {
-                    if (strSource.Name != "." && strSource.Name != "..")
+                    if (sourceInfo.Name != "." && sourceInfo.Name != "..")
                     {
-                        if (strSource.Type == FileType.File)
+                        if (sourceInfo.Type == FileType.File)
                         {
                             bool Fileexists = false;
-                            foreach (DclFileInfo strDest in strDestFiles)
+                            foreach (DclFileInfo destInfo in destFiles)
                             {
-                                if (strDest.Type == FileType.File)
+                                if (destInfo.Type == FileType.File)
                                 {
-                                    if (strSource.Name.Equals(strDest.Name))
+                                    if (sourceInfo.Name.Equals(destInfo.Name))
                                     {
                                         Fileexists = true;
-                                        _dclFileSystem.RemoveFile(strDest.FullName);
-                                        _dclFileSystem.SaveFile(strSource.FullName, strDest.FullName);
+                                        _dclFileSystem.RemoveFile(destInfo.FullName);
+                                        _dclFileSystem.SaveFile(sourceInfo.FullName, destInfo.FullName);
                                         break;
                                     }//if
                                 }//if
@@ -958,30 +958,30 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
 
                             if (!Fileexists)
                             {
-                                _dclFileSystem.SaveFile(strSource.FullName, strDestFiles[0].Path + strSource.Name);
+                                _dclFileSystem.SaveFile(sourceInfo.FullName, destFiles[0].Path + sourceInfo.Name);
                             }//if
                         }//if
 
-                        if (strSource.Type == FileType.Directory)
+                        if (sourceInfo.Type == FileType.Directory)
                         {
                             bool Direxists = false;
-                            foreach (DclFileInfo strDest in strDestFiles)
+                            foreach (DclFileInfo destInfo in destFiles)
                             {
                                 //Overwrite done on directories.
-                                if (strDest.Type == FileType.Directory)
+                                if (destInfo.Type == FileType.Directory)
                                 {
-                                    if (strSource.Name.Equals(strDest.Name))
+                                    if (sourceInfo.Name.Equals(destInfo.Name))
                                     {
                                         Direxists = true;
                                         //A call to Overwrite directory.
-                                        _OverWriteDir(strSource.FullName, strDest.FullName);
+                                        _OverWriteDir(sourceInfo.FullName, destInfo.FullName);
                                         break;
                                     }//if
                                 }//if
                             }//foreach
                             if (!Direxists)
                             {
-                                _dclFileSystem.CopyDirectory(strSource.FullName, strDestFiles[0].Path + strSource.Name);
+                                _dclFileSystem.CopyDirectory(sourceInfo.FullName, destFiles[0].Path + sourceInfo.Name);
                             }//if
                         }//if
                     }//if
@@ -1656,10 +1656,10 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                 _dclFileSystem.CurrentDirectory = source;
 
                 //And get the file info
-                DclFileInfoExCollection _fileInfoCollection = null;
+                DclFileInfoExCollection fileInfoCollection = null;
                 try
                 {
-                    _dclFileSystem.GetFiles(string.Empty, out _fileInfoCollection);
+                    _dclFileSystem.GetFiles(string.Empty, out fileInfoCollection);
                 }//try
                 catch (GeneralException ee)
                 {
@@ -1668,14 +1668,14 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                         ExceptionHelp.ReThrowException(this, "_TraverseDirectory", ee);
                     }//if
                 }//catch
-                if (_fileInfoCollection == null)
-                    _fileInfoCollection = new DclFileInfoExCollection(0);
+                if (fileInfoCollection == null)
+                    fileInfoCollection = new DclFileInfoExCollection(0);
 				else
 				{
 					//Sort the items in here!!!!
-					if (_fileInfoCollection.Count > 0)
-						lock (_fileInfoCollection.SyncRoot)
-							_fileInfoCollection.SortDirFiles();
+					if (fileInfoCollection.Count > 0)
+						lock (fileInfoCollection.SyncRoot)
+							fileInfoCollection.SortDirFiles();
 				}//else
 
                 //Suspend the layout
@@ -1684,43 +1684,43 @@ namespace DRAVEVIO.Robotics.Tps.FileExplorer
                 //Empty the listView
                 _listView.Items.Clear();
 
-                if (_listView.Items.Count < _fileInfoCollection.Count)
-                    _listView.Items.Capacity = _fileInfoCollection.Count;
+                if (_listView.Items.Count < fileInfoCollection.Count)
+                    _listView.Items.Capacity = fileInfoCollection.Count;
 
                 //Get the folder contents, for folders first
 
-                for (int i = 0; i<_fileInfoCollection.Count; i++)
+                for (int i = 0; i<fileInfoCollection.Count; i++)
                 {
-                    if (_fileInfoCollection[i]!=null)
+                    if (fileInfoCollection[i]!=null)
                     {
-                        if (!_fileInfoCollection[i].IsHidden)
+                        if (!fileInfoCollection[i].IsHidden)
                         {
                             //Parse the folders first
-                            if ((_fileInfoCollection[i].Type == FileType.Directory) && (!_fileInfoCollection[i].Name.StartsWith(".")))
+                            if ((fileInfoCollection[i].Type == FileType.Directory) && (!fileInfoCollection[i].Name.StartsWith(".")))
                             {
-                                ListViewItem item = new ListViewItem(_fileInfoCollection[i].Name);
+                                ListViewItem item = new ListViewItem(fileInfoCollection[i].Name);
                                 item.ImageIndex = 0;
                                 item.SubItems.Add(_strFolder);
-                                item.Tag = _fileInfoCollection[i];
+                                item.Tag = fileInfoCollection[i];
                                 _listView.Items.Add(item);
                             }//if
 
                             //Now the files
-                            else if (_fileInfoCollection[i].Type == FileType.File)
+                            else if (fileInfoCollection[i].Type == FileType.File)
                             {
-                                ListViewItem item = new ListViewItem(_fileInfoCollection[i].Name);
+                                ListViewItem item = new ListViewItem(fileInfoCollection[i].Name);
 
                                 //Get the file extension, if the '.' is not present the file have no extension
-                                int extentionIndex = _fileInfoCollection[i].Name.LastIndexOf('.');
+                                int extentionIndex = fileInfoCollection[i].Name.LastIndexOf('.');
                                 if (extentionIndex == -1)
                                     ext = string.Empty;
                                 else
-                                    ext = _fileInfoCollection[i].Name.Substring(extentionIndex);
+                                    ext = fileInfoCollection[i].Name.Substring(extentionIndex);
                                 //Retrieve the image index
                                 item.ImageIndex = _getImageIndex(ext);
 
                                 item.SubItems.Add(ext + " " + _strFile);
-                                item.Tag = _fileInfoCollection[i];
+                                item.Tag = fileInfoCollection[i];
 
                                 _listView.Items.Add(item);
                             }//else if
